@@ -1,0 +1,39 @@
+using System;
+
+namespace CalteRex
+{
+   public class Onexion : IExceSmtp
+    {
+        static OCS.DataConnectionOCS _con;
+        /// <summary>
+        /// Created lazily on first use and shared by every Onexion instance and static caller.
+        /// </summary>
+        static public OCS.DataConnectionOCS Connection
+        {
+            get
+            {
+                return _con ?? (_con = new OCS.DataConnectionOCS());
+            }            
+        }
+                
+        public void execCommand(string smtp)
+        {
+            
+            // Any exception from Exec is discarded, so try blocks around execCommand never see a
+            // failed script.
+            try
+            {
+                Connection.Exec(smtp);
+            }
+            catch (Exception)
+            {
+               
+            }
+        }
+    }
+   public interface IExceSmtp
+    {
+        void execCommand(string smtp);
+    }
+
+}
