@@ -43,7 +43,7 @@ namespace CalteRex
 
         private void button2_Click(object sender, EventArgs e)
         {
-           
+            new ProcedureInitializer().ApplyDataBaseSettings();
         }
         public Task InitializeAsync()
         {
