@@ -31,13 +31,13 @@ namespace CalteRex.Tests
 
         public void Dispose()
         {
-            Exec("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME IN (@p0, @p1)", Name, Run);
+            Query("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME IN (@p0, @p1)", Name, Run);
         }
 
         [Fact]
         public async Task Start_initialisation_records_the_manifest_library_scripts()
         {
-            Exec("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Library);
+            Query("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Library);
             // No message loop runs here to take the continuations that a form's context would get.
             WindowsFormsSynchronizationContext.AutoInstall = false;
             Assert.True(await new MainProgram().InitialzeAsync());
@@ -48,8 +48,8 @@ namespace CalteRex.Tests
         public void Schema_update_creates_the_tracking_table_and_its_sequence()
         {
             FbConnection.ClearAllPools();
-            Exec("DROP TABLE ASSEMBLY_RESSOURCE_MANFEST");
-            Exec("DROP SEQUENCE ASSEMBLY_RESSOURCE_MANFEST");
+            Query("DROP TABLE ASSEMBLY_RESSOURCE_MANFEST");
+            Query("DROP SEQUENCE ASSEMBLY_RESSOURCE_MANFEST");
             Assert.True(new ProcedureInitializer().MAjDatabaseSchema());
             Assert.Single(Query("SELECT 1 FROM RDB$RELATIONS WHERE RDB$RELATION_NAME = @p0", "ASSEMBLY_RESSOURCE_MANFEST"));
             Assert.Single(Query("SELECT 1 FROM RDB$GENERATORS WHERE RDB$GENERATOR_NAME = @p0", "ASSEMBLY_RESSOURCE_MANFEST"));
@@ -66,7 +66,7 @@ namespace CalteRex.Tests
         [Fact]
         public void Apply_settings_runs_a_recorded_script_once_and_the_manifest_library_first()
         {
-            Exec("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Library);
+            Query("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Library);
             new ProcedureInitializer().ApplyDataBaseSettings();
             new ProcedureInitializer().ApplyDataBaseSettings();
             Assert.Equal(2, Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Run).Count);
@@ -112,7 +112,7 @@ namespace CalteRex.Tests
         {
             new ProcedureInitializer().ApplyDataBaseSettings();
             var deleted = (int)Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0 AND REVISION = 1", Name).Single()[0];
-            Exec("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE ID = @p0", deleted);
+            Query("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE ID = @p0", deleted);
             Click(new Form1(), "button2");
             Assert.True((int)Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0 AND REVISION = 1", Name).Single()[0] > deleted);
         }
@@ -135,41 +135,31 @@ namespace CalteRex.Tests
             return Query("SELECT MAJOR, MINOR, BUILD, REVISION, ORDINANCE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0 ORDER BY 1, 2, 3, 4, 5", name).Select(r => string.Join(".", r.Take(4)) + " " + r[4]);
         }
 
+        /// <summary>
+        /// Runs any statement, with its values as parameters @p0, @p1…, and gives back its rows.
+        /// </summary>
         static List<object[]> Query(string sql, params object[] values)
         {
             var rows = new List<object[]>();
             using (var connection = new FbConnection(ConnectionString))
-            using (var command = Command(connection, sql, values))
-            using (var reader = command.ExecuteReader())
+            using (var command = new FbCommand(sql, connection))
             {
-                while (reader.Read())
+                for (int i = 0; i < values.Length; i++)
                 {
-                    var row = new object[reader.FieldCount];
-                    reader.GetValues(row);
-                    rows.Add(row);
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                }
+                connection.Open();
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        var row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
                 }
             }
             return rows;
-        }
-
-        static void Exec(string sql, params object[] values)
-        {
-            using (var connection = new FbConnection(ConnectionString))
-            using (var command = Command(connection, sql, values))
-            {
-                command.ExecuteNonQuery();
-            }
-        }
-
-        static FbCommand Command(FbConnection connection, string sql, object[] values)
-        {
-            connection.Open();
-            var command = new FbCommand(sql, connection);
-            for (int i = 0; i < values.Length; i++)
-            {
-                command.Parameters.AddWithValue("@p" + i, values[i]);
-            }
-            return command;
         }
     }
 }
