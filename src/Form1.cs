@@ -32,12 +32,12 @@ namespace CalteRex
         private void button1_Click(object sender, EventArgs e)
         {
             this.label2.Text = this.GetRunningVersion().ToString();
-            // Aggregate has no seed, so it throws InvalidOperationException when no library
-            // carries a database manifest. Entries are joined with "\n\r".
-            label4.Text = AssemblyRessourceManifest.RessourceManifest.GetAssemblyDatabaseManifest().Select(a => string.Format("n:{0} - v:{1} : {2}", a.assembly.GetName().Name, a.assembly.GetName().Version, a.xmldata)).Aggregate<string>((i, j) => { return i + "\n\r" + j; });
+            // The text is empty when no library carries a database manifest. Entries are joined
+            // with "\n\r".
+            label4.Text = AssemblyRessourceManifest.RessourceManifest.GetAssemblyDatabaseManifest().Select(a => string.Format("n:{0} - v:{1} : {2}", a.assembly.GetName().Name, a.assembly.GetName().Version, a.xmldata)).DefaultIfEmpty(string.Empty).Aggregate<string>((i, j) => { return i + "\n\r" + j; });
             // One line per manifest XML, each produced by MatchAssembly for its assembly. The join
             // rule and the empty-list behaviour are the same as above.
-            label3.Text = AssemblyRessourceManifest.RessourceManifest.GetAssemblyDatabaseManifestXML().Select(T => AssemblyRessourceManifest.RessourceManifest.MatchAssembly(T.assembly, T.xelement)).Aggregate<string>((i, j) => { return i + "\n\r" + j; });
+            label3.Text = AssemblyRessourceManifest.RessourceManifest.GetAssemblyDatabaseManifestXML().Select(T => AssemblyRessourceManifest.RessourceManifest.MatchAssembly(T.assembly, T.xelement)).DefaultIfEmpty(string.Empty).Aggregate<string>((i, j) => { return i + "\n\r" + j; });
             label5.Text = new Class1("HELLO WORLD").ToString();                        
         }
 

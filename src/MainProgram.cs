@@ -27,8 +27,9 @@ namespace CalteRex
             // the form is shown anyway, with only the timeout message set.
             if (await Task.WhenAny(initTask, Task.Delay(timeOut)) == initTask)
             {
-                // Result does not block here because WhenAny returned the completed task.
-                if(initTask.Result) _mainForm.AddLog("Database access successfull.");
+                // Result does not block here because WhenAny returned the completed task. A faulted
+                // initialisation is logged as an anomaly.
+                if(!initTask.IsFaulted && initTask.Result) _mainForm.AddLog("Database access successfull.");
                 else _mainForm.AddLog("Initialisation de la base de donnée a rencontré une annomalie.");
             }
             else

@@ -19,15 +19,15 @@ namespace CalteRex
         public void execCommand(string smtp)
         {
             
-            // Any exception from Exec is discarded, so try blocks around execCommand never see a
-            // failed script.
+            // Any exception from Exec is passed on, so try blocks around execCommand see a failed
+            // script and don't record it.
             try
             {
                 Connection.Exec(smtp);
             }
             catch (Exception)
             {
-               
+                throw;
             }
         }
     }

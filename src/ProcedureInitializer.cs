@@ -106,9 +106,9 @@ namespace CalteRex
             ressourceManifest.ForEach((w) =>
                 {
                     // Keeps only Version elements not newer than the loaded assembly's version,
-                    // sorted by their attributes. The child elements of those Versions are the
+                    // in version order. The child elements of those Versions are the
                     // scripts.
-                    var XdataBaseSettings = w.xelement.Element("Versions").Elements("Version").Where(v => new Version (int.Parse(v.Attribute("Major").Value), int.Parse(v.Attribute("Minor").Value), int.Parse(v.Attribute("Build").Value), int.Parse(v.Attribute("Revision").Value)) <= w.assembly.GetName().Version).OrderBy(o=>o.Attribute("Major").Value).ThenBy(p=>p.Attribute("Minor").Value).ThenBy(q=>q.Attribute("Revision").Value).ThenBy(r=>r.Attribute("Build").Value).Elements();
+                    var XdataBaseSettings = w.xelement.Element("Versions").Elements("Version").Where(v => new Version (int.Parse(v.Attribute("Major").Value), int.Parse(v.Attribute("Minor").Value), int.Parse(v.Attribute("Build").Value), int.Parse(v.Attribute("Revision").Value)) <= w.assembly.GetName().Version).OrderBy(o=>int.Parse(o.Attribute("Major").Value)).ThenBy(p=>int.Parse(p.Attribute("Minor").Value)).ThenBy(q=>int.Parse(q.Attribute("Build").Value)).ThenBy(r=>int.Parse(r.Attribute("Revision").Value)).Elements();
                     foreach (var dbset  in XdataBaseSettings)
                     {
 

@@ -14,7 +14,7 @@ namespace CalteRex.Tests
 {
     /// <summary>
     /// Runs against the Firebird database that run.sh prepares. This assembly (version 1.0.0.5)
-    /// carries TestDatabaseManifest.xml, whose every script adds a row named Run.
+    /// carries TestDatabaseManifest.xml, whose every script but one adds a row named Run.
     /// </summary>
     public class CalteRexTests : IDisposable
     {
@@ -45,6 +45,28 @@ namespace CalteRex.Tests
         }
 
         [Fact]
+        public async Task Start_shows_the_form_with_an_anomaly_when_the_database_is_unreachable()
+        {
+            var connection = new OCS.DataConnectionOCS();
+            typeof(OCS.DataConnectionOCS).GetField("_connectionString", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, ConnectionString.Replace("Port=3050", "Port=1"));
+            var shared = typeof(Onexion).GetField("_con", BindingFlags.NonPublic | BindingFlags.Static);
+            shared.SetValue(null, connection);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            try
+            {
+                var program = new MainProgram();
+                await program.StartAsync();
+                var form = (Form1)typeof(MainProgram).GetField("_mainForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(program);
+                Assert.True(form.Visible);
+                Assert.Equal("Initialisation de la base de donnée a rencontré une annomalie.", Control(form, "RTB_LOG").Text);
+            }
+            finally
+            {
+                shared.SetValue(null, null);
+            }
+        }
+
+        [Fact]
         public void Schema_update_creates_the_tracking_table_and_its_sequence()
         {
             FbConnection.ClearAllPools();
@@ -56,11 +78,11 @@ namespace CalteRex.Tests
         }
 
         [Fact]
-        public void Apply_settings_runs_and_records_the_versions_not_newer_than_the_assembly()
+        public void Apply_settings_records_in_version_order_the_versions_not_newer_than_the_assembly_but_no_failed_script()
         {
             new ProcedureInitializer().ApplyDataBaseSettings();
-            Assert.Equal(new[] { "1.0.0.0 1", "1.0.0.1 1" }, Recorded(Name));
-            Assert.Equal(2, Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Run).Count);
+            Assert.Equal(new[] { "0.0.2.5 1", "0.0.10.0 1", "1.0.0.1 1" }, Recorded(Name));
+            Assert.Equal(3, Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Run).Count);
         }
 
         [Fact]
@@ -69,7 +91,7 @@ namespace CalteRex.Tests
             Query("DELETE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Library);
             new ProcedureInitializer().ApplyDataBaseSettings();
             new ProcedureInitializer().ApplyDataBaseSettings();
-            Assert.Equal(2, Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Run).Count);
+            Assert.Equal(3, Query("SELECT ID FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Run).Count);
             var library = Query("SELECT MAX(ID) FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Library).Single()[0];
             var tests = Query("SELECT MIN(ID) FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0", Name).Single()[0];
             Assert.True((int)library < (int)tests);
@@ -79,7 +101,7 @@ namespace CalteRex.Tests
         public void Apply_one_library_settings_records_all_its_versions()
         {
             Assert.True(new ProcedureInitializer().LogDataBaseSettingApplyed(Name));
-            Assert.Equal(new[] { "1.0.0.0 1", "1.0.0.1 1", "2.0.0.0 1" }, Recorded(Name));
+            Assert.Equal(new[] { "0.0.2.5 1", "0.0.10.0 1", "1.0.0.1 1", "2.0.0.0 1" }, Recorded(Name));
         }
 
         [Fact]
@@ -132,7 +154,7 @@ namespace CalteRex.Tests
 
         static IEnumerable<string> Recorded(string name)
         {
-            return Query("SELECT MAJOR, MINOR, BUILD, REVISION, ORDINANCE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0 ORDER BY 1, 2, 3, 4, 5", name).Select(r => string.Join(".", r.Take(4)) + " " + r[4]);
+            return Query("SELECT MAJOR, MINOR, BUILD, REVISION, ORDINANCE FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = @p0 ORDER BY ID", name).Select(r => string.Join(".", r.Take(4)) + " " + r[4]);
         }
 
         /// <summary>
