@@ -26,7 +26,7 @@ namespace CalteRex
                 {
                     foreach (var dbset in dbsetting)
                     {
-                        new Onexion().execCommand(dbset.Value);
+                        new Connexion().execCommand(dbset.Value);
                     }
                     // Pauses one millisecond between settings groups.
                     Thread.Sleep(1);
@@ -48,7 +48,7 @@ namespace CalteRex
             bool resultat = true;
             try
             {
-                Onexion o = new Onexion();
+                Connexion o = new Connexion();
                 var XdataBaseSettings = RessourceManifest.GetDatabaseSettings(assemblyName);
                 foreach (var dbsetting in XdataBaseSettings)
                 {
@@ -58,7 +58,7 @@ namespace CalteRex
                         // parts and Ordinance. Single quotes in the name are doubled.
                         string cmd = @"SELECT * FROM ASSEMBLY_RESSOURCE_MANFEST WHERE NAME = '" + assemblyName?.Replace("'", "''") + "' AND ";
                         cmd += @"Major = " + dbset.Parent.Attribute("Major").Value + " AND Minor = " + dbset.Parent.Attribute("Minor").Value + " AND  Build = " + dbset.Parent.Attribute("Build").Value + " AND  Revision = " + dbset.Parent.Attribute("Revision").Value + " AND Ordinance = " + dbset.Attribute("Ordinance").Value + " ;";
-                        if (Onexion.Connection.Select(cmd).Rows.Count == 0)
+                        if (Connexion.Connection.Select(cmd).Rows.Count == 0)
                         {
                             bool IsOk = true;
                             try
@@ -75,7 +75,7 @@ namespace CalteRex
                                 // gen_id with step 1 increments the generator and returns the new
                                 // value, which becomes the row ID.
                                 cmd = @"select gen_id(""ASSEMBLY_RESSOURCE_MANFEST"", 1) from RDB$DATABASE;";
-                                int id = Onexion.Connection.SelectInt(cmd);
+                                int id = Connexion.Connection.SelectInt(cmd);
                                 // The script text is stored in CONTENT with its quotes doubled.
                                 // For example, it's becomes it''s.
                                 cmd = string.Format("{0}, '{1}', ", id, assemblyName?.Replace("'", "''")) + dbset.Parent.Attribute("Major").Value + ", " + dbset.Parent.Attribute("Minor").Value + ",  " + dbset.Parent.Attribute("Build").Value + ",  " + dbset.Parent.Attribute("Revision").Value + ", '" + dbset.Value.Replace("'", "''") + "'," + dbset.Attribute("Ordinance").Value + " ";
@@ -100,7 +100,7 @@ namespace CalteRex
             // The manifest library's own entry is moved to position 0, so its scripts run before
             // any other library's.
             var tAssem = ressourceManifest.FirstOrDefault(a=>a.assembly.GetName().Name == Assembly.GetAssembly(typeof(RessourceManifest)).GetName().Name);
-            Onexion O = new Onexion();
+            Connexion O = new Connexion();
             ressourceManifest.Remove(tAssem);
             ressourceManifest.Insert(0, tAssem);
             ressourceManifest.ForEach((w) =>
@@ -116,7 +116,7 @@ namespace CalteRex
                         cmd += @"Major = " + dbset.Parent.Attribute("Major").Value + " AND Minor = " + dbset.Parent.Attribute("Minor").Value + " AND  Build = " + dbset.Parent.Attribute("Build").Value + " AND  Revision = " + dbset.Parent.Attribute("Revision").Value + " AND Ordinance = " + dbset.Attribute("Ordinance").Value + " ;";
                         // A script runs only when no tracking row matches it, so restarts skip
                         // scripts that are already recorded.
-                        if (Onexion.Connection.Select(cmd).Rows.Count == 0)
+                        if (Connexion.Connection.Select(cmd).Rows.Count == 0)
                         {
                             bool IsOk = true;
                             try
@@ -132,7 +132,7 @@ namespace CalteRex
                             if (IsOk)
                             {
                                 cmd = @"select gen_id(""ASSEMBLY_RESSOURCE_MANFEST"", 1) from RDB$DATABASE;";
-                                int id = Onexion.Connection.SelectInt(cmd);
+                                int id = Connexion.Connection.SelectInt(cmd);
                                 cmd = string.Format("{0}, '{1}', ", id, w.assembly.GetName().Name?.Replace("'", "''")) + dbset.Parent.Attribute("Major").Value + ", " + dbset.Parent.Attribute("Minor").Value + ",  " + dbset.Parent.Attribute("Build").Value + ",  " + dbset.Parent.Attribute("Revision").Value + ", '" + dbset.Value.Replace("'", "''") + "'," + dbset.Attribute("Ordinance").Value + " ";
                                 string cmdi = "INSERT INTO ASSEMBLY_RESSOURCE_MANFEST (ID, NAME, MAJOR, MINOR, BUILD, REVISION, CONTENT, ORDINANCE) VALUES(" + cmd + ");";
                                 O.execCommand(cmdi);

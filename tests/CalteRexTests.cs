@@ -49,7 +49,7 @@ namespace CalteRex.Tests
         {
             var connection = new OCS.DataConnectionOCS();
             typeof(OCS.DataConnectionOCS).GetField("_connectionString", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, ConnectionString.Replace("Port=3050", "Port=1"));
-            var shared = typeof(Onexion).GetField("_con", BindingFlags.NonPublic | BindingFlags.Static);
+            var shared = typeof(Connexion).GetField("_con", BindingFlags.NonPublic | BindingFlags.Static);
             shared.SetValue(null, connection);
             WindowsFormsSynchronizationContext.AutoInstall = false;
             try

@@ -2,11 +2,11 @@ using System;
 
 namespace CalteRex
 {
-   public class Onexion : IExceSmtp
+   public class Connexion : IExceSmtp
     {
         static OCS.DataConnectionOCS _con;
         /// <summary>
-        /// Created lazily on first use and shared by every Onexion instance and static caller.
+        /// Created lazily on first use and shared by every Connexion instance and static caller.
         /// </summary>
         static public OCS.DataConnectionOCS Connection
         {
