@@ -2,7 +2,7 @@ using System;
 
 namespace CalteRex
 {
-   public class Connexion : IExceSmtp
+   public class Connexion : IExecStmt
     {
         static OCS.DataConnectionOCS _con;
         /// <summary>
@@ -16,14 +16,14 @@ namespace CalteRex
             }            
         }
                 
-        public void execCommand(string smtp)
+        public void execCommand(string stmt)
         {
             
             // Any exception from Exec is passed on, so try blocks around execCommand see a failed
             // script and don't record it.
             try
             {
-                Connection.Exec(smtp);
+                Connection.Exec(stmt);
             }
             catch (Exception)
             {
@@ -31,9 +31,9 @@ namespace CalteRex
             }
         }
     }
-   public interface IExceSmtp
+   public interface IExecStmt
     {
-        void execCommand(string smtp);
+        void execCommand(string stmt);
     }
 
 }
