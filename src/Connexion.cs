@@ -1,5 +1,3 @@
-using System;
-
 namespace CalteRex
 {
    public class Connexion : IExecStmt
@@ -21,14 +19,7 @@ namespace CalteRex
             
             // Any exception from Exec is passed on, so try blocks around execCommand see a failed
             // script and don't record it.
-            try
-            {
-                Connection.Exec(stmt);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            Connection.Exec(stmt);
         }
     }
    public interface IExecStmt
